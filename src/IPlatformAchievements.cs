@@ -1,0 +1,20 @@
+public delegate void AchievementUnlocked(AchievementType achievement);
+
+/// <summary>
+/// A platform's achievements and leaderboards. AchievementManager creates the one for this platform.
+/// </summary>
+public interface IPlatformAchievements
+{
+	event AchievementUnlocked AchievementUnlockedEvent;
+
+	void Reset();
+	void SetAchievementProgress(AchievementType achievement, float normalisedProgress);
+	void ShowAchievements();
+	void ShowLeaderboard(LeaderboardId leaderboard);
+	void ShowLeaderboards();
+	void SubmitScore(LeaderboardId leaderboard, int score);
+	void SubmitTime(LeaderboardId leaderboard, float seconds);
+	void OnApplicationPause(bool isPaused);
+	string GetAchievementId(AchievementType id);
+	string GetLeaderboardId(LeaderboardId id);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The IK member under its other name.
+/// </summary>
+public class LIK : IKMember
+{
+}

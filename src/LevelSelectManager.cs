@@ -1,0 +1,6 @@
+public class LevelSelectManager : SingletonMonobehaviour<LevelSelectManager>
+{
+	public Level LastPlayedAdventureLevel;
+	public Level LastUnlockedLevel;
+	public Level LastPlayedTimeAttackLevel;
+}

@@ -1,0 +1,4 @@
+public class SettingsManager : SingletonMonobehaviour<SettingsManager>
+{
+	public GameMode CurrentGameMode;
+}
