@@ -78,8 +78,7 @@ namespace UnityEngine
 			{
 				if (b._started || !Runs(b)) continue;
 				b._started = true;
-				var start = Method(b.GetType(), "Start", 0);
-				if (start?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, null, null) is IEnumerator routine) b.StartCoroutine(routine);
+				if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
 			}
 			Send(live, "Update");
 			foreach (var r in _routines.ToArray())
@@ -129,7 +128,7 @@ namespace UnityEngine
 		internal static IEnumerable<Component> SceneComponents() =>
 			_objects.Where(g => g.activeInHierarchy && InScene(g)).SelectMany(g => g._components).ToList();
 
-		private static MethodInfo Method(Type type, string name, int argumentCount)
+		internal static MethodInfo Method(Type type, string name, int argumentCount)
 		{
 			var key = (type, name, argumentCount);
 			if (!_methods.TryGetValue(key, out var method))
@@ -142,13 +141,9 @@ namespace UnityEngine
 			return method;
 		}
 
-		/// <summary>Calls the named method if the component has it; false when it has none.</summary>
-		internal static bool Call(MonoBehaviour b, string name, params object[] args)
-		{
-			var method = Method(b.GetType(), name, args.Length);
-			method?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
-			return method != null;
-		}
+		/// <summary>Calls the named method if the component has it, and returns what it returns.</summary>
+		internal static object Call(MonoBehaviour b, string name, params object[] args) =>
+			Method(b.GetType(), name, args.Length)?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
 
 		internal static void Wake(GameObject g)
 		{

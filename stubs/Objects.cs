@@ -97,7 +97,10 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (var c in _components.OfType<MonoBehaviour>().ToArray())
-				received |= EngineHost.Call(c, methodName);
+			{
+				received |= EngineHost.Method(c.GetType(), methodName, 0) != null;
+				EngineHost.Call(c, methodName);
+			}
 			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}
