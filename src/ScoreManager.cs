@@ -37,13 +37,22 @@ public class ScoreManager : SingletonMonobehaviour<ScoreManager>
 	/// </summary>
 	public float BestTime
 	{
-		get { return PlayerPrefs.GetFloat("BestTime_" + SceneManager.GetActiveScene().name, 0); }
-		set { PlayerPrefs.SetFloat("BestTime_" + SceneManager.GetActiveScene().name, value); }
+		get { return PlayerPrefs.GetFloat(BestTimeKey, 0); }
+		set { PlayerPrefs.SetFloat(BestTimeKey, value); }
 	}
 
 	public bool BeatsBestTime
 	{
-		get { return BestTime == 0 || CurrentTime < BestTime; }
+		get
+		{
+			float best = BestTime;
+			return best == 0 || CurrentTime < best;
+		}
+	}
+
+	private static string BestTimeKey
+	{
+		get { return "BestTime_" + SceneManager.GetActiveScene().name; }
 	}
 
 	/// <summary>

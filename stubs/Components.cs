@@ -90,7 +90,6 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; }
 
 		public void SetColor(string name, Color color) => _colors[name] = color;
-		public Color GetColor(string name) => _colors[name];
 		public void SetTextureOffset(string name, Vector2 offset) => _offsets[name] = offset;
 		public Vector2 GetTextureOffset(string name) => _offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
 		public void SetTextureScale(string name, Vector2 scale) => _scales[name] = scale;
