@@ -76,6 +76,7 @@ public class GoFasterStripes : SingletonMonobehaviour<GoFasterStripes>
 		
 		transform.localRotation = Quaternion.AngleAxis(_angle, Vector3.forward);
 	
+		StopAllCoroutines();
 		StartCoroutine(ScaleUp());
 	}
 	
@@ -83,8 +84,8 @@ public class GoFasterStripes : SingletonMonobehaviour<GoFasterStripes>
 	{
 		_isShowing = false;
 		
-		// Show and Hide each start a coroutine without stopping the other. Calling them quickly in
-		// turn lets both coroutines write the scale.
+		// Stops a running ScaleUp, so only ScaleDown writes the scale.
+		StopAllCoroutines();
 		StartCoroutine(ScaleDown());
 	}
 	

@@ -137,7 +137,7 @@ public class IKMember : MonoBehaviour
 				a = f.Member0;
 				b = f.Member1;
 				
-				c = null;
+				c = this;
 				
 				angle = f.StartAngle;
 			}

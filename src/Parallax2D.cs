@@ -34,7 +34,7 @@ public class Parallax2D : MonoBehaviour
         var relativePosition = _targetTransform.position - _startPos;
         relativePosition.x *= ParallaxScale.x;
         relativePosition.y *= ParallaxScale.y;
-        relativePosition.z = z;
+        relativePosition.z = z - _startPos.z;
         _localTransform.position = _startPos + relativePosition;
 
         float distance = Target.orthographicSize - _startSize;

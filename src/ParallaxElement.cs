@@ -13,7 +13,7 @@ public class ParallaxElement : MonoBehaviour
         _localTransform = transform;
         _startPos = Target.transform.position;
         z = _localTransform.position.z;
-        // The element starts on the target's position, keeping only its own z.
+        // The element starts on the target's position. Update restores its own z.
         _localTransform.position = _startPos;
     }
 
@@ -23,7 +23,7 @@ public class ParallaxElement : MonoBehaviour
         var relativePosition = Target.position - _startPos;
         relativePosition.x *= ParallaxScale.x;
         relativePosition.y *= ParallaxScale.y;
-        relativePosition.z = z;
+        relativePosition.z = z - _startPos.z;
         _localTransform.position = _startPos + relativePosition;
     }
 }

@@ -207,7 +207,7 @@ public class EffectTests : SceneTest
 		target.transform.position = new Vector3(10, 20, -10);
 		target.orthographicSize = 14;
 		Frames(1);
-		Near(new Vector3(6, 12, -5), parallax.transform.position);
+		Near(new Vector3(6, 12, 5), parallax.transform.position);
 		Assert.Equal(12, parallax.GetComponent<Camera>().orthographicSize, 3);
 	}
 
@@ -215,13 +215,15 @@ public class EffectTests : SceneTest
 	public void ParallaxElementFollowsAFractionOfTheTarget()
 	{
 		var target = new GameObject("Target").transform;
+		target.position = new Vector3(0, 0, -10);
 		var element = Add<ParallaxElement>("Element");
+		element.transform.position = new Vector3(0, 0, 5);
 		element.Target = target;
 		element.ParallaxScale = new Vector2(0.5f, 0.25f);
 		Frames(1);
-		target.position = new Vector3(10, 20, 0);
+		target.position = new Vector3(10, 20, -10);
 		Frames(1);
-		Near(new Vector3(5, 5, 0), element.transform.position);
+		Near(new Vector3(5, 5, 5), element.transform.position);
 	}
 
 	[Fact]

@@ -70,16 +70,24 @@ public class IKTests : SceneTest
 		a.Move(new Vector2(30, 0));
 		Frames(1);
 
-		Vector3 toA = a.transform.position - joint.transform.position, toB = b.transform.position - joint.transform.position;
-		float angle = Mathf.Atan2(toA.x * toB.y - toA.y * toB.x, Vector3.Dot(toA, toB)) * Mathf.Rad2Deg;
-		Assert.InRange((angle + 360) % 360, 89.9f, 180.1f);
-		Assert.Equal(10, toA.magnitude, 3);
-		Assert.Equal(10, toB.magnitude, 3);
-		Near(new Vector3(0, 5, 0), locked.transform.position - joint.transform.position);
+		void AssertJointHolds()
+		{
+			Vector3 toA = a.transform.position - joint.transform.position, toB = b.transform.position - joint.transform.position;
+			float angle = Mathf.Atan2(toA.x * toB.y - toA.y * toB.x, Vector3.Dot(toA, toB)) * Mathf.Rad2Deg;
+			Assert.InRange((angle + 360) % 360, 89.9f, 180.1f);
+			Assert.Equal(10, toA.magnitude, 3);
+			Assert.Equal(10, toB.magnitude, 3);
+			Near(new Vector3(0, 5, 0), locked.transform.position - joint.transform.position);
+		}
+		AssertJointHolds();
 
 		Assert.Equal(12, GL.Vertices.Count);
 		Assert.All(GL.Colors, c => Assert.Equal(Color.magenta, c));
 		Assert.Equal(joint.transform.position, GL.Vertices[2]);
 		Assert.Equal(a.transform.position, GL.Vertices[3]);
+
+		// The joint that holds the pair is dragged itself, to where B would leave the range.
+		joint.Move(new Vector2(a.transform.position.x, a.transform.position.y - 10));
+		AssertJointHolds();
 	}
 }
