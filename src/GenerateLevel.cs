@@ -34,12 +34,12 @@ public class GenerateLevel : MonoBehaviour
 
 		// This spare instance exists only to read the Atmosphere radius, which is valid two frames
 		// after spawning. It is destroyed at the end.
-		var prefab = Instantiate(PlanetPrefabs) as GameObject;
+		var sparePlanet = Instantiate(PlanetPrefabs) as GameObject;
 
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 		
-		var radius = prefab.GetComponentInChildren<Atmosphere>().Radius;
+		var radius = sparePlanet.GetComponentInChildren<Atmosphere>().Radius;
 
 		int planetsProcessed = 0;
 			
@@ -62,7 +62,7 @@ public class GenerateLevel : MonoBehaviour
 			{
 				var planet = Instantiate(PlanetPrefabs, Vector3.zero, Quaternion.identity) as GameObject;
 
-				// Waits two frames before reading Atmosphere, as with the spare prefab.
+				// Waits two frames before reading Atmosphere, as with the spare planet.
 				yield return new WaitForEndOfFrame();
 				yield return new WaitForEndOfFrame();
 
@@ -77,57 +77,56 @@ public class GenerateLevel : MonoBehaviour
 			}
 		}
 		
-		Destroy(prefab);
+		Destroy(sparePlanet);
 	}
 	
 	protected virtual void CreateBorder()
 	{
 		var asteroids = new GameObject("Asteroids");
 		
-		// The Rect names do not match screen sides. This one is the column left of Box, and the
-		// walls are laid from it.
-		Rect bottomBorder = new Rect(Box.x - RockBorderSize, Box.y - RockBorderSize, RockBorderSize, Box.height + RockBorderSize*2);
-		Rect rightBorder = new Rect(Box.x, Box.y + Box.height, Box.width, RockBorderSize);
-		Rect topBorder = new Rect(Box.x + Box.width, Box.y - RockBorderSize, RockBorderSize, Box.height + RockBorderSize*2);
-		Rect leftBorder = new Rect(Box.x, Box.y - RockBorderSize, Box.width, RockBorderSize);
+		// Four strips around Box, each named by the side of Box it lies on.
+		Rect leftBorder = new Rect(Box.x - RockBorderSize, Box.y - RockBorderSize, RockBorderSize, Box.height + RockBorderSize*2);
+		Rect topBorder = new Rect(Box.x, Box.y + Box.height, Box.width, RockBorderSize);
+		Rect rightBorder = new Rect(Box.x + Box.width, Box.y - RockBorderSize, RockBorderSize, Box.height + RockBorderSize*2);
+		Rect bottomBorder = new Rect(Box.x, Box.y - RockBorderSize, Box.width, RockBorderSize);
 		
 		
 		float y = 0.0f;
 		// Each rock advances by its own diameter, so spacing follows the random prefab's
 		// SphereCollider radius. The last rock may overshoot the end.
-		while(y < bottomBorder.height - (RockBorderSize*2.0f))
+		while(y < leftBorder.height - (RockBorderSize*2.0f))
 		{
 			var prefab = RockPrefabs[UnityEngine.Random.Range(0, RockPrefabs.Length)];
 			var r = prefab.GetComponent<SphereCollider>().radius;
-			var rock = Instantiate(prefab, new Vector3(bottomBorder.x + bottomBorder.width, bottomBorder.y + y + r + RockBorderSize), Quaternion.identity) as GameObject;
+			var rock = Instantiate(prefab, new Vector3(leftBorder.x + leftBorder.width, leftBorder.y + y + r + RockBorderSize), Quaternion.identity) as GameObject;
 			y += r * 2;
 			rock.transform.parent = asteroids.transform;
 		}
 
 		float x = 0.0f;
-		while(x < rightBorder.width)
+		while(x < topBorder.width)
 		{
 			var prefab = RockPrefabs[UnityEngine.Random.Range(0, RockPrefabs.Length)];
 			var r = prefab.GetComponent<SphereCollider>().radius;
-			var rock = Instantiate(prefab, new Vector3(rightBorder.x + x + r, rightBorder.y), Quaternion.identity) as GameObject;
+			var rock = Instantiate(prefab, new Vector3(topBorder.x + x + r, topBorder.y), Quaternion.identity) as GameObject;
 			x += r * 2;
 			rock.transform.parent = asteroids.transform;
 		}
 
-		for(float y2 = 0.0f; y2 < topBorder.height - (RockBorderSize*2.0f);)
+		for(float y2 = 0.0f; y2 < rightBorder.height - (RockBorderSize*2.0f);)
 		{
 			var prefab = RockPrefabs[UnityEngine.Random.Range(0, RockPrefabs.Length)];
 			var r = prefab.GetComponent<SphereCollider>().radius;
-			var rock = Instantiate(prefab, new Vector3(topBorder.x, topBorder.y + y2 + r + RockBorderSize), Quaternion.identity) as GameObject;
+			var rock = Instantiate(prefab, new Vector3(rightBorder.x, rightBorder.y + y2 + r + RockBorderSize), Quaternion.identity) as GameObject;
 			y2 += r * 2;
 			rock.transform.parent = asteroids.transform;
 		}
 		
-		for(float x2 = 0.0f; x2 < leftBorder.width;)
+		for(float x2 = 0.0f; x2 < bottomBorder.width;)
 		{
 			var prefab = RockPrefabs[UnityEngine.Random.Range(0, RockPrefabs.Length)];
 			var r = prefab.GetComponent<SphereCollider>().radius;
-			var rock = Instantiate(prefab, new Vector3(leftBorder.x + x2 + r, leftBorder.y + RockBorderSize), Quaternion.identity) as GameObject;
+			var rock = Instantiate(prefab, new Vector3(bottomBorder.x + x2 + r, bottomBorder.y + RockBorderSize), Quaternion.identity) as GameObject;
 			x2 += r * 2;
 			rock.transform.parent = asteroids.transform;
 		}
