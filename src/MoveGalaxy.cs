@@ -37,8 +37,8 @@ public class MoveGalaxy : MonoBehaviour
 	private Transform _localTransform;
 	private Material _localMaterial;
 	private Vector3 _startBackgroundScale;
-	private Vector2 _startMainParticleScale;
-	private Vector2 _startDetailParticleScale;
+	private Vector2 _startMainTextureScale;
+	private Vector2 _startDetailTextureScale;
 	private ScreenOrientation _orientation;
 
 	void Start()
@@ -51,11 +51,11 @@ public class MoveGalaxy : MonoBehaviour
 		_localMaterial.SetColor("_MainColor", BaseColor);
 		_localMaterial.SetColor("_DetailColor", DetailColor);
 		_startBackgroundScale = _localTransform.localScale;
-		_startMainParticleScale = _localMaterial.GetTextureScale("_MainTex");
+		_startMainTextureScale = _localMaterial.GetTextureScale("_MainTex");
 
 		if (_localMaterial.HasProperty("_DetailTex"))
 		{
-			_startDetailParticleScale = _localMaterial.GetTextureScale("_DetailTex");
+			_startDetailTextureScale = _localMaterial.GetTextureScale("_DetailTex");
 		}
 		AdjustBackgroundToFillScreen();
 	}
@@ -100,31 +100,31 @@ public class MoveGalaxy : MonoBehaviour
 		ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 		if (Application.isMobilePlatform) orientation = Screen.orientation;
 
-		float min, max;
+		float width, height;
 		switch (orientation)
 		{
 			case ScreenOrientation.Portrait:
 			case ScreenOrientation.PortraitUpsideDown:
 				// In landscape the ratio is long side over short side, so 1920x1080 gives 1.78. In
 				// portrait it is short over long, so 1080x1920 gives 0.56.
-				min = Mathf.Min(Screen.width, Screen.height);
-				max = Mathf.Max(Screen.width, Screen.height);
+				width = Mathf.Min(Screen.width, Screen.height);
+				height = Mathf.Max(Screen.width, Screen.height);
 				break;
 			case ScreenOrientation.Unknown:
 			case ScreenOrientation.LandscapeLeft:
 			case ScreenOrientation.LandscapeRight:
 			case ScreenOrientation.AutoRotation:
 			default:
-				min = Mathf.Max(Screen.width, Screen.height);
-				max = Mathf.Min(Screen.width, Screen.height);
+				width = Mathf.Max(Screen.width, Screen.height);
+				height = Mathf.Min(Screen.width, Screen.height);
 				break;
 		}
 
-		float rapport = min / max;
+		float ratio = width / height;
 
 		var newScale = _startBackgroundScale;
 		// Width comes from the starting height, so repeated orientation changes do not compound.
-		newScale.x = newScale.y * rapport;
+		newScale.x = newScale.y * ratio;
 		_localTransform.localScale = newScale;
 
 		for (int i = 0; i < _starParticleSystems.Length; i++)
@@ -147,14 +147,14 @@ public class MoveGalaxy : MonoBehaviour
 			ps.Clear();
 		}
 
-		var newMain = _startMainParticleScale;
+		var newMain = _startMainTextureScale;
 		// Horizontal tiling is stretched by the same ratio so texels keep their aspect.
-		newMain.x *= rapport;
+		newMain.x *= ratio;
 		_localMaterial.SetTextureScale("_MainTex", newMain);
 		if (_localMaterial.HasProperty("_DetailTex"))
 		{
-			var newDetail = _startDetailParticleScale;
-			newDetail.x *= rapport;
+			var newDetail = _startDetailTextureScale;
+			newDetail.x *= ratio;
 			_localMaterial.SetTextureScale("_DetailTex", newDetail );
 		}
 	}
