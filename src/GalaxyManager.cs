@@ -11,11 +11,11 @@ public class GalaxyManager : MonoBehaviour
 		// not included in the build.
 		if(Multiplatform.Current.IsSlowDevice)
 		{
-			Galaxy.GetComponent<Renderer>().material.shader = Shader.Find("Rejected/GalaxySimple");
+			Galaxy.material.shader = Shader.Find("Rejected/GalaxySimple");
 		}
 		else
 		{
-			Galaxy.GetComponent<Renderer>().material.shader = Shader.Find("Rejected/Galaxy");
+			Galaxy.material.shader = Shader.Find("Rejected/Galaxy");
 		}
 	}
 }
