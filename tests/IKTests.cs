@@ -73,7 +73,7 @@ public class IKTests : SceneTest
 		void AssertJointHolds()
 		{
 			Vector3 toA = a.transform.position - joint.transform.position, toB = b.transform.position - joint.transform.position;
-			float angle = Mathf.Atan2(toA.x * toB.y - toA.y * toB.x, Vector3.Dot(toA, toB)) * Mathf.Rad2Deg;
+			float angle = MathUtilities.GetAngle(toA, toB) * Mathf.Rad2Deg;
 			Assert.InRange((angle + 360) % 360, 89.9f, 180.1f);
 			Assert.Equal(10, toA.magnitude, 3);
 			Assert.Equal(10, toB.magnitude, 3);
